@@ -11,6 +11,7 @@ using System.Web.Script.Serialization;
 using System.Threading;
 using System.Timers;
 using DataCollection.Helper;
+using CALTETIXDataCollectionLib.Utils;
 using Timer = System.Timers.Timer;
 
 namespace DataCollection.Helper
