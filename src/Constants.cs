@@ -39,6 +39,8 @@ namespace DataCollection
         public const string MEASUREMENT_ID_DEVELOP_DEFAULTVALUE = "YOUR_MEASUREMENT_ID_DEVELOP";
         public const string MEASUREMENT_ID_PRODUCT = @"measurement_id_product";
         public const string MEASUREMENT_ID_PRODUCT_DEFAULTVALUE = "YOUR_MEASUREMENT_ID_PRODUCT";
+        public const string COLLECT_HOST = @"collect_host";
+        public const string COLLECT_HOST_DEFAULTVALUE = "https://www.google-analytics.com";
 
 
         // for DB

@@ -25,6 +25,9 @@ namespace DataCollection
         // API Measurement ID
         public string Measurement_id { get; private set; }
 
+        // Scheme and host that PostLink posts to
+        public string CollectHost { get; private set; }
+
         // Initialize
         public void Initialize()
         {
@@ -57,11 +60,11 @@ namespace DataCollection
                 // measurement_id and api_secret are appended unencoded.
                 if (IsDevelopingMode())
                 {
-                    result = "https://www.google-analytics.com/debug/mp/collect" + "?measurement_id=" + this.Measurement_id + "&api_secret=" + this.SecretKey;
+                    result = this.CollectHost + "/debug/mp/collect" + "?measurement_id=" + this.Measurement_id + "&api_secret=" + this.SecretKey;
                 }
                 else
                 {
-                    result = "https://www.google-analytics.com/mp/collect" + "?measurement_id=" + this.Measurement_id + "&api_secret=" + this.SecretKey;
+                    result = this.CollectHost + "/mp/collect" + "?measurement_id=" + this.Measurement_id + "&api_secret=" + this.SecretKey;
                 }
                 // Only the measurement id is logged, keeping the secret out of the log.
                 Logger.Log(Logger.LogSeverity.Info, "PostLink measurement_id: " + this.Measurement_id);
@@ -98,6 +101,8 @@ namespace DataCollection
                     string pm2 = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.MEASUREMENT_ID_PRODUCT)?.ToString();
                     this.Measurement_id = string.IsNullOrEmpty(pm2) ? Constants.MEASUREMENT_ID_PRODUCT_DEFAULTVALUE : pm2;
                 }
+                string ch = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.COLLECT_HOST)?.ToString();
+                this.CollectHost = string.IsNullOrEmpty(ch) ? Constants.COLLECT_HOST_DEFAULTVALUE : ch;
             }
             catch (Exception ex)
             {

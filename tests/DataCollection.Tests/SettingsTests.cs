@@ -39,7 +39,7 @@ namespace DataCollection.Tests
         }
 
         [Fact]
-        public void PostLink_TakesTheDebugPathInDevelopMode()
+        public void PostLink_TakesTheDebugPathInDevelopMode_OnTheCollectHost()
         {
             GASubscribe.Instance.Initialize();
             string query = "mp/collect?measurement_id=" + Constants.MEASUREMENT_ID_PRODUCT_DEFAULTVALUE
@@ -48,6 +48,10 @@ namespace DataCollection.Tests
 
             TestEnvironment.SetSwitch("develop_mode", "2");
             Assert.Equal("https://www.google-analytics.com/debug/" + query, GASubscribe.Instance.PostLink);
+
+            TestEnvironment.SetSwitch("collect_host", "http://127.0.0.1:8765");
+            GASubscribe.Instance.Initialize();
+            Assert.Equal("http://127.0.0.1:8765/debug/" + query, GASubscribe.Instance.PostLink);
         }
 
         [Fact]

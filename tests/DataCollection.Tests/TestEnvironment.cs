@@ -1,6 +1,7 @@
 using Microsoft.Win32;
 using System;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 // The library's singletons, the registry and the files it reads are shared: one test at a time.
@@ -48,6 +49,23 @@ namespace DataCollection.Tests
             File.WriteAllText(Path.Combine(folder, "appdata.json"),
                 $"{{\"GA_Client_ID\":\"{clientId}\",\"GA_Grouping_Num\":\"{groupingNum}\",\"GA_Install_Date\":\"{installDate:yyyy-MM-dd}\"}}");
             GAConfig.Instance.Load();
+        }
+
+        /// <summary>
+        /// Waits, a bounded time, for what an async void job or a timer does.
+        /// </summary>
+        public static bool WaitUntil(Func<bool> condition, int seconds = 30)
+        {
+            DateTime deadline = DateTime.UtcNow.AddSeconds(seconds);
+            while (!condition())
+            {
+                if (DateTime.UtcNow > deadline)
+                {
+                    return false;
+                }
+                Thread.Sleep(50);
+            }
+            return true;
         }
     }
 }
