@@ -36,6 +36,8 @@ namespace DataCollection.Helper
         private Timer _garesend_timer;
         private JavaScriptSerializer _serializer;
         private Action fetchClientEvent;
+        // Set by Finialize so a pass still running does not start the timer again when it ends.
+        private volatile bool _finialized;
 
         private GaDbHelper()
         {
@@ -51,6 +53,7 @@ namespace DataCollection.Helper
             Logger.Log(Logger.LogSeverity.Info, $"Initialize begin");
             try
             {
+                _finialized = false;
                 // The table must exist before the timer can read from it.
                 InitializeDbFile();
                 InitializeReSendTimer();
@@ -70,6 +73,7 @@ namespace DataCollection.Helper
             Logger.Log(Logger.LogSeverity.Info, $"Finialize begin");
             try
             {
+                _finialized = true;
                 _garesend_timer?.Stop();
             }
             catch (Exception ex)
@@ -168,7 +172,7 @@ namespace DataCollection.Helper
             try
             {
                 // Stopping first keeps a slow pass from overlapping the next tick; finally
-                // restarts it on every exit path.
+                // restarts it on every exit path unless Finialize has run.
                 _garesend_timer?.Stop();
                 GAConfig.Instance.Load();
 
@@ -228,8 +232,11 @@ namespace DataCollection.Helper
             }
             finally
             {
-                Logger.Log(Logger.LogSeverity.Info, $"OnReSendTimerElapsed restart ga resend timer");
-                _garesend_timer?.Start();
+                if (!_finialized)
+                {
+                    Logger.Log(Logger.LogSeverity.Info, $"OnReSendTimerElapsed restart ga resend timer");
+                    _garesend_timer?.Start();
+                }
             }
             Logger.Log(Logger.LogSeverity.Info, $"OnReSendTimerElapsed end");
         }

@@ -52,6 +52,8 @@ namespace DataCollection.Tests
         {
             GaDbHelper.Instance.Finialize();
             _server.Stop();
+            // Leaves no send_data_without_activation behind for a later start.
+            TestEnvironment.ClearRegistry();
         }
 
         [Fact]
@@ -143,10 +145,11 @@ namespace DataCollection.Tests
             Assert.All(_server.Accepted, body => Assert.Equal("123.456", (string)JObject.Parse(body)["client_id"]));
             Assert.Equal(new[] { refused }, CachedReports());
 
-            // A pass restarts the timer when it ends: let it end before Dispose stops the timer.
+            // Finialize while the pass waits after its last post: the pass must not restart the timer.
+            GaDbHelper.Instance.Finialize();
             var timer = (Timer)typeof(GaDbHelper).GetField("_garesend_timer", BindingFlags.NonPublic | BindingFlags.Instance)
                 .GetValue(GaDbHelper.Instance);
-            Assert.True(TestEnvironment.WaitUntil(() => timer.Enabled));
+            Assert.False(TestEnvironment.WaitUntil(() => timer.Enabled, 5));
         }
 
         [Fact]
