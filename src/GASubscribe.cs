@@ -86,23 +86,23 @@ namespace DataCollection
                 if (IsUseDevIdForGa() == true)
                 {
                     // for Develop
-                    string da1 = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.API_SECRET_DEVELOP)?.ToString();
+                    string apiSecret = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.API_SECRET_DEVELOP)?.ToString();
                     // A missing or empty value falls back to the default, never leaving SecretKey
                     // null unless the registry read throws.
-                    this.SecretKey = string.IsNullOrEmpty(da1) ? Constants.API_SECRET_DEVELOP_DEFAULTVALUE : da1;
-                    string dm1 = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.MEASUREMENT_ID_DEVELOP)?.ToString();
-                    this.Measurement_id = string.IsNullOrEmpty(dm1) ? Constants.MEASUREMENT_ID_DEVELOP_DEFAULTVALUE : dm1;
+                    this.SecretKey = string.IsNullOrEmpty(apiSecret) ? Constants.API_SECRET_DEVELOP_DEFAULTVALUE : apiSecret;
+                    string measurementId = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.MEASUREMENT_ID_DEVELOP)?.ToString();
+                    this.Measurement_id = string.IsNullOrEmpty(measurementId) ? Constants.MEASUREMENT_ID_DEVELOP_DEFAULTVALUE : measurementId;
                 }
                 else
                 {
                     // for Product
-                    string pa2 = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.API_SECRET_PRODUCT)?.ToString();
-                    this.SecretKey = string.IsNullOrEmpty(pa2) ? Constants.API_SECRET_PRODUCT_DEFAULTVALUE : pa2;
-                    string pm2 = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.MEASUREMENT_ID_PRODUCT)?.ToString();
-                    this.Measurement_id = string.IsNullOrEmpty(pm2) ? Constants.MEASUREMENT_ID_PRODUCT_DEFAULTVALUE : pm2;
+                    string apiSecret = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.API_SECRET_PRODUCT)?.ToString();
+                    this.SecretKey = string.IsNullOrEmpty(apiSecret) ? Constants.API_SECRET_PRODUCT_DEFAULTVALUE : apiSecret;
+                    string measurementId = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.MEASUREMENT_ID_PRODUCT)?.ToString();
+                    this.Measurement_id = string.IsNullOrEmpty(measurementId) ? Constants.MEASUREMENT_ID_PRODUCT_DEFAULTVALUE : measurementId;
                 }
-                string ch = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.COLLECT_HOST)?.ToString();
-                this.CollectHost = string.IsNullOrEmpty(ch) ? Constants.COLLECT_HOST_DEFAULTVALUE : ch;
+                string collectHost = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.COLLECT_HOST)?.ToString();
+                this.CollectHost = string.IsNullOrEmpty(collectHost) ? Constants.COLLECT_HOST_DEFAULTVALUE : collectHost;
             }
             catch (Exception ex)
             {
@@ -157,10 +157,10 @@ namespace DataCollection
             {
                 if (RegistryUtils.IsRegKeyExisting(RegistryHive.LocalMachine, Constants.CALTETIX_REG_PATH, Constants.DATACOLLECTION_REG_KEY_NAME))
                 {
-                    string enable = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.DEVELOPMODE_REG_KEY_NAME)?.ToString();
-                    if (!string.IsNullOrEmpty(enable))
+                    string developMode = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.DEVELOPMODE_REG_KEY_NAME)?.ToString();
+                    if (!string.IsNullOrEmpty(developMode))
                     {
-                        isDevelop = int.Parse(enable) != 0;
+                        isDevelop = int.Parse(developMode) != 0;
                     }
                 }
             }
