@@ -539,7 +539,7 @@ namespace DataCollection
         /// enable_dump_report is non-zero. A later report with the same session id overwrites the
         /// file.
         /// </summary>
-        private void SaveReport(string sesssionId, string jsonReport)
+        private void SaveReport(string sessionId, string jsonReport)
         {
             Logger.Log(Logger.LogSeverity.Info, "SaveReport begin");
             try
@@ -558,7 +558,7 @@ namespace DataCollection
                     System.IO.Directory.CreateDirectory(folderPath);
                 }
 
-                var path = System.IO.Path.Combine(folderPath, sesssionId);
+                var path = System.IO.Path.Combine(folderPath, sessionId);
                 // Serializing a string yields a quoted, escaped JSON string literal, not an
                 // indented object.
                 var serializedJson = JsonConvert.SerializeObject(jsonReport, Formatting.Indented);
