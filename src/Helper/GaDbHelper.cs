@@ -195,9 +195,9 @@ namespace DataCollection.Helper
                         if (reportdata != null)
                         {
                             Logger.Log(Logger.LogSeverity.Info, $"OnReSendTimerElapsed reportdata.client_id: {reportdata.client_id}");
-                            // Empty IDs and this one specific ID are both replaced by the
+                            // Empty IDs and the invalid default ID are both replaced by the
                             // configured client ID before posting.
-                            if (string.IsNullOrEmpty(reportdata.client_id) || "551715191.1725500381".Equals(reportdata.client_id))
+                            if (string.IsNullOrEmpty(reportdata.client_id) || Constants.INVALID_CLIENT_ID.Equals(reportdata.client_id))
                             {
                                 reportdata.client_id = GAConfig.Instance.ClinetID;
                                 Logger.Log(Logger.LogSeverity.Info, $"OnReSendTimerElapsed client id invalid, using new client id: {reportdata.client_id}");
