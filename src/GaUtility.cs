@@ -23,9 +23,9 @@ namespace DataCollection
             bool isEnable = false;
             try
             {
-                if (RegistryUtils.IsRegKeyExisting(RegistryHive.LocalMachine, @"SOFTWARE\CALTETIX", @"DataCollection"))
+                if (RegistryUtils.IsRegKeyExisting(RegistryHive.LocalMachine, Constants.CALTETIX_REG_PATH, Constants.DATACOLLECTION_REG_KEY_NAME))
                 {
-                    string regValue = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, @"SOFTWARE\CALTETIX\DataCollection", @"enable")?.ToString();
+                    string regValue = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.ENABLE_REG_KEY_NAME)?.ToString();
                     if (!string.IsNullOrEmpty(regValue))
                     {
                         isEnable = int.Parse(regValue) == 0 ? false : true;
@@ -87,9 +87,9 @@ namespace DataCollection
             bool isEnable = false;
             try
             {
-                if (RegistryUtils.IsRegKeyExisting(RegistryHive.LocalMachine, @"SOFTWARE\CALTETIX", @"DataCollection"))
+                if (RegistryUtils.IsRegKeyExisting(RegistryHive.LocalMachine, Constants.CALTETIX_REG_PATH, Constants.DATACOLLECTION_REG_KEY_NAME))
                 {
-                    string regValue = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, @"SOFTWARE\CALTETIX\DataCollection", @"enable_dump_report")?.ToString();
+                    string regValue = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.ENABLE_DUMP_REPORT_REG_KEY_NAME)?.ToString();
                     if (!string.IsNullOrEmpty(regValue))
                     {
                         isEnable = int.Parse(regValue) == 0 ? false : true;

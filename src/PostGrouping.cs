@@ -44,15 +44,15 @@ namespace DataCollection
             Logger.Log(Logger.LogSeverity.Info, "GetGroupingData begin");
             try
             {
-                if (RegistryUtils.IsRegKeyExisting(RegistryHive.LocalMachine, @"SOFTWARE\CALTETIX", @"DataCollection"))
+                if (RegistryUtils.IsRegKeyExisting(RegistryHive.LocalMachine, Constants.CALTETIX_REG_PATH, Constants.DATACOLLECTION_REG_KEY_NAME))
                 {
-                    string tempMaxValue = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, @"SOFTWARE\CALTETIX\DataCollection", "grouping_max")?.ToString();
+                    string tempMaxValue = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.GROUPING_MAX_REG_KEY_NAME)?.ToString();
                     if(!string.IsNullOrEmpty(tempMaxValue))
                     {
                         GroupingMax = int.Parse(tempMaxValue);
                     }
 
-                    string tempDurationValue = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, @"SOFTWARE\CALTETIX\DataCollection", "grouping_duration")?.ToString();
+                    string tempDurationValue = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.GROUPING_DURATION_REG_KEY_NAME)?.ToString();
                     if (!string.IsNullOrEmpty(tempDurationValue))
                     {
                         GroupingDuration = int.Parse(tempDurationValue);

@@ -146,7 +146,7 @@ namespace DataCollection.Helper
                 int interval_sec = 3600;
                 // Registry value is in seconds; a non-numeric value throws and, being caught,
                 // leaves no timer and no resend.
-                var value = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, @"SOFTWARE\CALTETIX\DataCollection", "resend_gadata_interval")?.ToString();
+                var value = RegistryUtils.GetRegKeyValue(RegistryHive.LocalMachine, Constants.DATACOLLECTION_REG_PATH, Constants.RESEND_GADATA_INTERVAL_REG_KEY_NAME)?.ToString();
                 if (!string.IsNullOrEmpty(value))
                 {
                     interval_sec = int.Parse(value);
